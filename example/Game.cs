@@ -56,7 +56,12 @@ public class Game
         Engine.Frame(1.0f / 60.0f); // the scene starts: each Start runs before any input
     }
 
-    static PlayableDirector Timeline(string name) => Set(new GameObject(name).AddComponent<PlayableDirector>(), "duration", 1.0);
+    static PlayableDirector Timeline(string name)
+    {
+        var director = new GameObject(name).AddComponent<PlayableDirector>();
+        director.duration = 1.0;
+        return director;
+    }
 
     static AudioSource Sound(string name) => new GameObject(name).AddComponent<AudioSource>();
 
@@ -64,7 +69,7 @@ public class Game
     {
         for (int i = 0; i < fields.Length; i += 2)
         {
-            typeof(T).GetField((string)fields[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(script, fields[i + 1]);
+            typeof(T).GetField((string)fields[i], BindingFlags.Instance | BindingFlags.NonPublic).SetValue(script, fields[i + 1]);
         }
         return script;
     }
